@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OpenUrl : MonoBehaviour {
+    public string urlLink;
+
+    public void LoadPage()
+    {
+        Application.OpenURL(urlLink);
+    }
+}
