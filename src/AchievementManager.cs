@@ -210,6 +210,7 @@ public class AchievementManager : MonoBehaviour
             return;
         }
         DontDestroyOnLoad(gameObject);
+        PlayGamesPlatform.Activate();
 
         // The viewer is activated for the scan because GetComponentsInChildren skips inactive pods
         // by default.

@@ -18,8 +18,8 @@ public class FinalTunnel : MonoBehaviour {
 	{
 		coins.SetActive(false);
 		lightz.SetActive(true);
-		// Cancels any queued SwitchAudio so it cannot replace the track set here.
-		GameManager.instance.CancelInvoke("SwitchAudio");
+		// Cancels the queued song change so it cannot replace the track set here.
+		GameManager.instance.CancelInvoke("ChangeMusic");
 		GameManager.instance.SwitchAudio(towerMusic);
 	}
 	void OnTriggerEnter(Collider col)
@@ -52,7 +52,7 @@ public class FinalTunnel : MonoBehaviour {
 		anim.SetBool("Fly",true);
 		fakePlayer.SetActive(true);
 		Invoke("Credits",2f);
-		GameManager.instance.CancelInvoke("SwitchAudio");
+		GameManager.instance.CancelInvoke("ChangeMusic");
 		GameManager.instance.SwitchAudio(finalMusic);
 	}
 

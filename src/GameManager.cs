@@ -15,8 +15,7 @@ public class GameManager : MonoBehaviour {
 	private static System.DateTime LoadedTime;
 	public static System.TimeSpan playingTime;
 	/// <summary>
-	/// Playing time since this load plus the stored playingTime; LoadedTime is reset in every
-	/// Awake, including by duplicates that are then destroyed.
+	/// Playing time since the surviving instance's Awake plus the stored playingTime.
 	/// </summary>
 	public static System.TimeSpan TotalPlayingTime {
 		get {
@@ -166,12 +165,13 @@ public class GameManager : MonoBehaviour {
 		if (instance == null)
 		{
 			instance = this;
+			LoadedTime = System.DateTime.Now;
 		}
 		//if exist on instance is not this gameobject then destroy this gameobject
 		else if (instance != this)
 		{
-			// Duplicates are destroyed, but the rest of Awake still runs on them, so they also
-			// reset LoadedTime and read audioClips[0].
+			// Duplicates are destroyed, but the rest of Awake still runs on them (they read
+			// audioClips[0] but leave LoadedTime alone).
 			Destroy (gameObject);
 		}
 
@@ -181,7 +181,6 @@ public class GameManager : MonoBehaviour {
 		// audioClips must hold at least one clip; index 0 is the menu track and the rest form the
 		// random in-game pool.
 		currentClip = audioClips[0];
-		LoadedTime = System.DateTime.Now;
 	}
 
 
