@@ -151,7 +151,6 @@ public static class Layout
 			Add<AchievementCalls> (b, gpg.transform);
 
 		GameProgress gp = Add<GameProgress> ("GameProgress");
-		gp.pppw = "maze-prefs-password"; gp.pps = "maze-prefs-salt";
 		gp.showLoadingSave = Obj ("LoadingSave", gp.transform, active: false);
 		gp.loadingInfo = Add<Text> ("Info", gp.showLoadingSave.transform);
 		gp.levels = new GameProgress.Level[Levels];

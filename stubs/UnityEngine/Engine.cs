@@ -37,7 +37,9 @@ namespace UnityEngine
 			objects.Clear (); destroyQueue.Clear (); invokes.Clear (); coroutines.Clear (); scenes.Clear (); errors.Clear ();
 			pendingScene = null; pressed = null; quit = false; frame = 0;
 			SceneManager.active = "";
-			Time.time = 0f; Time.deltaTime = frameTime;
+			Time.time = Time.fixedTime = 0f; Time.deltaTime = frameTime;
+			Physics.Reset ();
+			Application.openedURLs.Clear ();
 			Input.Reset ();
 			PlayerPrefs.Use (null);
 		}

@@ -82,6 +82,8 @@ namespace UnityEngine
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
 
+		internal static void Reset () { touching.Clear (); }
+
 		static List<Collider> Colliders ()
 		{
 			List<Collider> list = new List<Collider> ();
