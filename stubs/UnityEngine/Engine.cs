@@ -263,22 +263,27 @@ namespace UnityEngine
 
 		static void EndOfFrame ()
 		{
-			foreach (var d in destroyQueue.Where (d => d.due <= Time.time + 1e-5f).ToList ())
-			{
-				destroyQueue.Remove (d);
-				DestroyNow (d.obj);
-			}
+			DestroyDue ();
 			if (pendingScene != null)
 			{
 				string name = pendingScene;
 				pendingScene = null;
 				foreach (GameObject go in objects.ToArray ())
 					if (go.inScene && go.transform.parent == null && !go.keepOnLoad) DestroyNow (go);
-				destroyQueue.RemoveAll (d => !d.obj);
 				Open (name);
 				foreach (Behaviour b in Running ()) Send (b, "OnLevelWasLoaded", scenes.Keys.ToList ().IndexOf (name));
+				DestroyDue (); // duplicates that destroy themselves on load go before they start
 			}
 			Input.EndFrame ();
+		}
+
+		static void DestroyDue ()
+		{
+			foreach (var d in destroyQueue.Where (d => d.due <= Time.time + 1e-5f || !d.obj).ToList ())
+			{
+				destroyQueue.Remove (d);
+				DestroyNow (d.obj);
+			}
 		}
 
 		internal static void LoadScene (string name) { pendingScene = name; }
@@ -357,7 +362,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool engine = t.Assembly == typeof (Object).Assembly;
-					if (f.IsNotSerialized || (!engine && !f.IsPublic && !f.IsDefined (typeof (SerializeField))) || !Serialized (f.FieldType)) continue;
+					if (f.IsDefined (typeof (NonSerializedAttribute)) || (!engine && !f.IsPublic && !f.IsDefined (typeof (SerializeField))) || !Serialized (f.FieldType)) continue;
 					f.SetValue (to, CopyValue (f.GetValue (from), map));
 				}
 		}
