@@ -127,7 +127,7 @@ namespace UnityEngine
 				if (own == null && shared != null) { own = new Material (shared) { name = shared.name + " (Instance)" }; shared = own; }
 				return own;
 			}
-			set { shared = own = value; }
+			set { sharedMaterial = value; }
 		}
 		public Material[] materials { get { return new[] { material }; } set { material = value[0]; } }
 	}
