@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		PlayGamesPlatform.Reset ();
 		Social.Active = null;
 		StandInStore.Reset ();
+		ZPlayerPrefs.Initialize (null, null);
 		typeof (IAP).GetField ("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
 		UnityEngine.Random.InitState (1);
 		Layout.Register ();
