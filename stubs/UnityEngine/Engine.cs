@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		/// <summary>Seconds of game time one Frame() advances.</summary>
 		public static float frameTime = 1f / 30f;
-		public static bool quit;
+		internal static bool quit;
 		/// <summary>Exceptions thrown by the game's messages, logged and kept, as the engine goes on.</summary>
 		public static readonly List<Exception> errors = new List<Exception> ();
 
@@ -501,7 +501,6 @@ namespace UnityEngine
 		public static float GetFloat (string key, float defaultValue = 0f) { return Values.TryGetValue (key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString (string key, string defaultValue = "") { return Values.TryGetValue (key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey (string key) { return Values.ContainsKey (key); }
-		public static void DeleteKey (string key) { Values.Remove (key); }
 		public static void DeleteAll () { Values.Clear (); }
 		public static void Save ()
 		{

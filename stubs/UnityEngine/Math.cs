@@ -183,16 +183,13 @@ public static class Mathf
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Sin(float f) => MathF.Sin(f); public static float Cos(float f) => MathF.Cos(f); public static float Tan(float f) => MathF.Tan(f);
+    public static float Sin(float f) => MathF.Sin(f); public static float Cos(float f) => MathF.Cos(f);
     public static float Sqrt(float f) => MathF.Sqrt(f); public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Round(float f) => MathF.Round(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f); public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Min(float a, float b) => a < b ? a : b; public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b; public static int Max(int a, int b) => a > b ? a : b;
-    public static bool Approximately(float a, float b) =>
-        Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-    public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
     public static float MoveTowards(float cur, float target, float maxDelta) =>
         Math.Abs(target - cur) <= maxDelta ? target : cur + Math.Sign(target - cur) * maxDelta;
 }
@@ -204,8 +201,8 @@ public struct Color
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
     public static Color white => new Color(1, 1, 1); public static Color black => new Color(0, 0, 0);
-    public static Color red => new Color(1, 0, 0); public static Color clear => new Color(0, 0, 0, 0);
-    public static Color grey => new Color(0.5f, 0.5f, 0.5f); public static Color gray => grey;
+    public static Color red => new Color(1, 0, 0);
+    public static Color grey => new Color(0.5f, 0.5f, 0.5f);
 
     public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
     public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
@@ -226,15 +223,6 @@ public struct Color
         float p = v * (1 - s), q = v * (1 - s * f), t = v * (1 - s * (1 - f));
         return i switch { 0 => new Color(v, t, p), 1 => new Color(q, v, p), 2 => new Color(p, v, t),
             3 => new Color(p, q, v), 4 => new Color(t, p, v), _ => new Color(v, p, q) };
-    }
-
-    public static void RGBToHSV(Color c, out float h, out float s, out float v)
-    {
-        float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-        v = max; s = max > 0f ? d / max : 0f; h = 0f;
-        if (d <= 0f) return;
-        h = (max == c.r ? (c.g - c.b) / d : max == c.g ? 2f + (c.b - c.r) / d : 4f + (c.r - c.g) / d) / 6f;
-        if (h < 0f) h += 1f;
     }
 }
 

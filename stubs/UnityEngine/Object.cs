@@ -123,7 +123,6 @@ namespace UnityEngine
 			}
 			return default (T);
 		}
-		public bool CompareTag (string t) { return tag == t; }
 
 		public static GameObject Find (string name) { return Engine.Scene ().Find (g => g.name == name); }
 		public static GameObject FindWithTag (string tag) { return Engine.Scene ().Find (g => g.tag == tag); }
@@ -143,7 +142,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
-		public bool CompareTag (string t) { return owner.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -161,7 +159,6 @@ namespace UnityEngine
 				if (live) Engine.Send (this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -181,7 +178,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine (string methodName) { Engine.coroutines.ForEach (c => { if (c.owner == (object)this && c.method == methodName) c.done = true; }); }
 		public void StopCoroutine (IEnumerator routine) { Engine.coroutines.ForEach (c => { if (c.owner == (object)this && c.root == routine) c.done = true; }); }
-		public void StopAllCoroutines () { Engine.coroutines.ForEach (c => { if (c.owner == (object)this) c.done = true; }); }
 	}
 
 	public enum Space { World, Self }
@@ -250,11 +246,9 @@ namespace UnityEngine
 			Vector3 s = lossyScale, local = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (local.x / s.x, local.y / s.y, local.z / s.z);
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
 		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
 		public void Translate (Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? rotation * translation : translation; }
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
 		public void Rotate (Vector3 eulers) { Rotate (eulers, Space.Self); }
 		public void Rotate (Vector3 eulers, Space relativeTo)
 		{

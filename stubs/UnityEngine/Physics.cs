@@ -47,9 +47,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+		public float mass = 1f, drag, maxAngularVelocity = 7f;
 		public Vector3 velocity, angularVelocity;
-		public bool isKinematic;
 		public void AddForce (Vector3 force) { AddForce (force, ForceMode.Force); }
 		public void AddForce (Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Force ? force * Time.fixedDeltaTime / mass : force; }
 		public void AddTorque (Vector3 torque) { AddTorque (torque, ForceMode.Force); }

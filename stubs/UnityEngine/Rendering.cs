@@ -13,14 +13,11 @@ namespace UnityEngine
 		public virtual int height { get; protected set; } = 1;
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
-
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
 
 		public Texture2D (int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		public Texture2D (int width, int height, TextureFormat format, bool mipChain) : this (width, height) { }
 
 		public Color[] GetPixels () { return (Color[])pixels.Clone (); }
 		public Color[] GetPixels (int x, int y, int blockWidth, int blockHeight)
@@ -31,8 +28,6 @@ namespace UnityEngine
 			return block;
 		}
 		public void SetPixels (Color[] colors) { Array.Copy (colors, pixels, pixels.Length); }
-		public void SetPixel (int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel (int x, int y) { return pixels[y * width + x]; }
 		public void Apply () { }
 
 		/// <summary>Reads the screen, which is blank (black) since nothing is drawn.</summary>
@@ -143,14 +138,11 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer { public float time = 5f; }
 
-	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }
+	public class Light : Behaviour { }
 
 	public class ParticleSystem : Component
 	{
 		public bool playOnAwake = true;
-		public bool isPlaying { get; private set; }
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
 	}
 
 	public class GUITexture : Behaviour
@@ -188,7 +180,6 @@ namespace UnityEngine
 		[NonSerialized] float playedAt = -1f;
 
 		public void Play () { playedAt = Time.time; }
-		public void Stop () { playedAt = -1f; }
 		public void PlayOneShot (AudioClip shot) { }
 		public bool isPlaying { get { return playedAt >= 0 && clip != null && enabled && (loop || Time.time - playedAt < clip.length); } }
 	}
