@@ -335,7 +335,7 @@ namespace UnityEngine
 			GameObject copy = CloneTree (source, null, map);
 			copy.name = source.name + "(Clone)";
 			foreach (KeyValuePair<object, object> pair in map.ToList ())
-				if (pair.Key is Component) CopyFields (pair.Key, pair.Value, map, true);
+				if (pair.Key is Component) CopyFields (pair.Key, pair.Value, map);
 			if (position.HasValue) { copy.transform.position = position.Value; copy.transform.rotation = rotation.Value; }
 			foreach (Behaviour b in Live (copy)) Wake (b);
 			return (Object)map[original];
@@ -356,7 +356,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static void CopyFields (object from, object to, Dictionary<object, object> map, bool component)
+		static void CopyFields (object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType (); t != null && t != typeof (Object) && t != typeof (object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -391,7 +391,7 @@ namespace UnityEngine
 				return copy;
 			}
 			object plain = Activator.CreateInstance (value.GetType (), true);
-			CopyFields (value, plain, map, false);
+			CopyFields (value, plain, map);
 			return plain;
 		}
 	}
