@@ -11,9 +11,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class Layout
 {
-	public const int Levels = 36, FloorLayer = 8;
+	public const int Levels = 36;
+	const int FloorLayer = 8;
 	/// <summary>Achievements with the ids src/ reports; goal 0: not incremental.</summary>
-	public static readonly (string name, string id, int goal)[] Achievements = {
+	static readonly (string name, string id, int goal)[] Achievements = {
 		("Play With Coins", "CgkI_pvU0PUHEAIQAg", 100), ("Live By Money", "CgkI_pvU0PUHEAIQCA", 1000),
 		("Sphere Solver", "CgkI_pvU0PUHEAIQBg", 0), ("Pro Maze Runner", "CgkI_pvU0PUHEAIQBQ", 0),
 		("Random 10", "ACHIEVEMENT_LEVEL_10_ID", 0), ("Random 20", "ACHIEVEMENT_LEVEL_20_ID", 0),
@@ -24,9 +25,11 @@ public static class Layout
 	// assets (made by Register)
 	public static AudioClip[] clips;
 	public static Material centerSkin, ballMaterial, trailMaterial, powerGold;
-	public static Material[] cubeMaterials, backMaterials;
+	public static Material[] cubeMaterials;
+	static Material[] backMaterials;
 	public static Texture[] centerTextures, ballTextures;
-	public static GameObject mazePrefab, wallPrefab, switchPrefab, exitPrefab;
+	public static GameObject mazePrefab, wallPrefab;
+	static GameObject switchPrefab, exitPrefab;
 	// scene objects
 	public static Fade fade;
 	public static Camera camera;
