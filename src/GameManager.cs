@@ -679,6 +679,7 @@ public class GameManager : MonoBehaviour {
 
 	IEnumerator FadeOutMusic()
 	{
+		StopCoroutine ("FadeInMusic");
 		// Steps volume down by 0.1 every 0.2 s, so from 0.5 the fade takes about one second.
 		while (sound.volume > 0)
 		{

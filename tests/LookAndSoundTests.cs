@@ -75,7 +75,7 @@ public class LookAndSoundTests : GameTest
 		Engine.Run (3f);
 		Assert.Same (song, s.clip);
 		Assert.True (s.enabled);
-		Assert.InRange (s.volume, 0.49f, 0.61f);
+		Assert.Equal (0.5, s.volume, 3);
 
 		Engine.Run (song.length - 4f);
 		Assert.NotSame (song, G.currentClip);
@@ -90,6 +90,12 @@ public class LookAndSoundTests : GameTest
 		Load ("Menu", 4f);
 		Assert.Same (Layout.clips[0], s.clip);
 		Assert.False (G.IsInvoking ("ChangeMusic"));
+
+		// leaving a level while its song still fades in
+		Load ("MazeRandom", 1.2f);
+		Load ("Menu", 2f);
+		Assert.Same (Layout.clips[0], s.clip);
+		Assert.Equal (0.5, s.volume, 3);
 		Assert.Empty (Engine.errors);
 	}
 }
