@@ -8,8 +8,8 @@ public class IAP : MonoBehaviour, IStoreListener {
 
     public GameObject initializerGUI;
     public GameObject purchaseSuccessGUI;
-    private static IStoreController m_StoreController;          // The Unity Purchasing system.
-    private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
+    private IStoreController m_StoreController;          // The Unity Purchasing system.
+    private IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
     public Text purchaseInfo;
     public List<string> productIds = new List<string>();
     public List<Text> priceText = new List<Text>();

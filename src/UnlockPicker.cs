@@ -58,8 +58,7 @@ public class UnlockPicker : MonoBehaviour {
 				unlockNum = 1;
 			StartCoroutine (DoSpin ());
 		} else {
-			// A complete category hands over to the next one. This only moves forward, so stopping
-			// on 3 with every background unlocked opens no spinner.
+			// A complete category hands over to the next one; a complete 3 to the first still locked.
 			if (unlockNum == 1) {
 					if(cubeTrue!=true) {
 						cubeSpinner.SetActive (true);
@@ -77,6 +76,10 @@ public class UnlockPicker : MonoBehaviour {
 			if (unlockNum == 3) {
 					if(backgroundTrue!=true){
 						backgroundSpinner.SetActive (true);
+					} else if (cubeTrue!=true) {
+						cubeSpinner.SetActive (true);
+					} else if (ballTrue!=true) {
+						ballSpinner.SetActive (true);
 					}
 			} 
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -25,7 +24,6 @@ public abstract class GameTest : IDisposable
 		Social.Active = null;
 		StandInStore.Reset ();
 		ZPlayerPrefs.Initialize (null, null);
-		typeof (IAP).GetField ("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
 		UnityEngine.Random.InitState (1);
 		Layout.Register ();
 	}

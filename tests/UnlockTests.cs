@@ -130,19 +130,30 @@ public class UnlockTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	[Fact]
-	public void PickerSkipsCompleteKind ()
+	// stops the picker on a kind and tells which spinner it opened
+	static string Stop (int kind)
 	{
-		Open ();
-		Array.Fill (gm.skinUnlock, true);
 		UnlockPicker k = C<UnlockPicker> ("Picker", null, false);
 		k.cubeSpinner = Off (); k.ballSpinner = Off (); k.backgroundSpinner = Off ();
 		k.gameObject.SetActive (true);
 		Engine.Run (0.5f);
-		(k.unlockNum, k.spinning) = (1, false);
+		(k.unlockNum, k.spinning) = (kind, false);
 		Engine.Run (0.2f);
-		Assert.False (k.gameObject.activeSelf || k.cubeSpinner.activeSelf || k.backgroundSpinner.activeSelf);
-		Assert.True (k.ballSpinner.activeSelf);
+		Assert.False (k.gameObject.activeSelf);
+		return (k.cubeSpinner.activeSelf ? "Cube" : "") + (k.ballSpinner.activeSelf ? "Ball" : "") + (k.backgroundSpinner.activeSelf ? "Background" : "");
+	}
+
+	[Fact]
+	public void PickerHandsCompleteKindOn ()
+	{
+		Open ();
+		Array.Fill (gm.skinUnlock, true);
+		Assert.Equal ("Ball", Stop (1));
+		Array.Fill (gm.backgroundUnlock, true);
+		Assert.Equal ("Ball", Stop (3));
+		gm.skinUnlock[2] = false;
+		Assert.Equal ("Cube", Stop (3));
+		Assert.Empty (Engine.errors);
 	}
 
 	PresentUnlock pu;
@@ -223,6 +234,7 @@ public class UnlockTests : GameTest
 	{
 		StandInStore.SetPrice ("rolls_10", "$0.99");
 		Open ();
+		Load ("Menu"); // a later menu's IAP sets up the store for itself
 		Assert.Equal (("$0.99", false), (iap.priceText[0].text, iap.initializerGUI.activeSelf));
 		iap.BuyProduct (0);
 		Assert.Equal ((0, false), (gm.rolls, iap.purchaseSuccessGUI.activeSelf));
