@@ -34,6 +34,7 @@ public class FinalTunnel : MonoBehaviour {
 				// Times are stored at level - 1; level 1 goes to slot 0.
 				GameManager.instance.SetTime(player.GetComponent<MoveToMouse>().levelTime,GameManager.instance.level -1);
 				GameManager.instance.finalMazeComplete = true;
+				GameManager.instance.SaveGame();
 				
 				
 				AchievementManager.one.SubmitLevel(GameManager.instance.level, false);

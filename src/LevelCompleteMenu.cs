@@ -22,6 +22,7 @@ public class LevelCompleteMenu : MonoBehaviour {
 			player = col.gameObject;
 			GameManager.instance.SetTime (player.GetComponent<MoveToMouse> ().levelTime, GameManager.instance.level - 1);
 			player.SetActive (false); //stops it and its clock
+			GameManager.instance.pause.SetActive (false);
 			AchievementManager.one.SubmitLevel (GameManager.instance.level, false);
 			cubes.SetActive (true);
 		}

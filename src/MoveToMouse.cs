@@ -519,7 +519,6 @@ public class MoveToMouse : MonoBehaviour {
 			maze.GetComponent<mazegen>().width +=upScale;
 			maze.GetComponent<mazegen>().height +=upScale;
 			transform.position = beginPos;
-			GameManager.instance.SaveGame();	
 		}
 		// A run that was stopped, such as after touching a DeadBar, reloads the scene.
 		if(gameStart == false)
@@ -532,6 +531,7 @@ public class MoveToMouse : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(0.1f);
 		GameManager.instance.NextRandomLevel();
+		GameManager.instance.SaveGame();
 		gameStart = false;
 		Instantiate(maze, new Vector3(0,0,0), Quaternion.identity);
 		maze.GetComponent<mazegen>().width -=upScale;

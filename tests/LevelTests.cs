@@ -265,8 +265,10 @@ public class LevelTests : GameTest
 	public void ReachingExitRecordsTimeStarsRollAndGoesToNextLevel ()
 	{
 		Play (End);
+		Assert.True (G.pause.activeSelf);
 		Lv.Hold (X (4), () => !P.gameObject.activeSelf);
 		Assert.Equal (P.levelTime * 5, G.lastTime, 3);
+		Assert.False (G.pause.activeSelf);
 		Engine.Run (6.5f);
 		Assert.True (G.completedLevels[0] && G.completedTimes[0] && !G.completedCoins[0]);
 		Assert.True (G.cubeStars == 2 && G.totalStars == 2);

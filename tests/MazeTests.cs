@@ -106,8 +106,8 @@ public class MazeTests : GameTest
 		Assert.Equal (new Vector3 (-2, -0.1f, -2), b.transform.position);
 		Assert.Equal ((10, 3), (gm.randomLevel, gm.randomMazeSize));
 		Assert.True (AchievementManager.one.ach.Find (a => a.name == "Random 10").achieved);
-		PlayerPrefs.Use (prefs); // saved at the win, before NextRandomLevel grew the size
-		Assert.Equal (1, PlayerPrefs.GetInt ("RandomMazeLevel"));
+		PlayerPrefs.Use (prefs); // read back from the file: the size the win grew to
+		Assert.Equal (3, PlayerPrefs.GetInt ("RandomMazeLevel"));
 		Assert.Empty (Engine.errors);
 	}
 

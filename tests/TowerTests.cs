@@ -50,6 +50,8 @@ public class TowerTests : GameTest
 		Assert.True (cam.position.y > p.position.y);
 		Lv.Hold (end, () => !ft.pause.activeSelf);
 		Assert.True (g.finalMazeComplete);
+		PlayerPrefs.Use (prefs); // read back from the file
+		Assert.Equal ((1, g.bestTimes[35]), (PlayerPrefs.GetInt ("FinalMazeComplete"), PlayerPrefs.GetFloat ("BestTime35")));
 		Assert.InRange (g.lastTime, Lv.p.levelTime * 5 - 1, Lv.p.levelTime * 5);
 		Engine.Run (0.6f);
 		Assert.False (p.gameObject.activeSelf || tc.enabled);
