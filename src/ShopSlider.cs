@@ -186,6 +186,6 @@ public class ShopSlider : MonoBehaviour
 			time += Time.deltaTime * 5;
 			yield return new WaitForSeconds (0.02f);
 		}
-		
+		transform.localPosition = new Vector3 (newX, oldPos.y, oldPos.z);
 	}
 }

@@ -105,6 +105,28 @@ public class MenuTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
+	[Fact] // a flick that starts on an open level moves the list and opens nothing while it glides
+	public void FlickFromOpenLevelOpensNothing ()
+	{
+		Menu ();
+		ScrollUp su = list.GetComponent<ScrollUp> ();
+		(su.sensitivity, su.slideLimit, su.sliderStop, su.snapValue) = (1, 100, 0.1f, 1);
+		list.gameObject.AddComponent<BoxCollider> ().size = new Vector3 (100, 100, 1);
+		ClickLevel l = Level (1);
+		Tap (l); // a tap opens it
+		Assert.True (beforeMaze.activeSelf);
+		beforeMaze.SetActive (false);
+		Engine.Run (0.3f);
+		Input.mousePosition = new Vector3 (360, 640 + 128 * l.transform.position.y);
+		Input.SetMouseButton (true);
+		for (int i = 0; i < 3; i++) { Engine.Frame (); Input.mousePosition += new Vector3 (0, 64); }
+		Input.SetMouseButton (false);
+		Engine.Frame ();
+		Assert.True (su.slideForce > 0.1f);
+		Assert.False (beforeMaze.activeSelf);
+		Assert.Empty (Engine.errors);
+	}
+
 	[Fact] // levels open by kind and stars, on the list (ClickLevel) and in the preview row (ScalePreviewMaze)
 	public void LevelsLockedByStars ()
 	{

@@ -80,7 +80,7 @@ public class ShopTests : GameTest
 		gm.skinUnlock[2] = true;
 		slider.gameObject.SetActive (true);
 		Drag (3, -128); // a quick flick of 3 units: 6 by drag, the rest by glide
-		Assert.InRange (slider.transform.localPosition.x, -12.5f, -11.5f);
+		Assert.Equal (-12, slider.transform.localPosition.x, 3); // on its slot
 		Assert.Equal (2, gm.skins);
 		Assert.Same (Layout.cubeMaterials[2], Skin);
 
@@ -114,7 +114,7 @@ public class ShopTests : GameTest
 		gm.skinUnlock[1] = gm.skinBought[1] = true;
 		slider.gameObject.SetActive (true);
 		Drag (15, -25.6f); // 3 units in half a second
-		Assert.InRange (slider.transform.localPosition.x, -6.5f, -5.5f);
+		Assert.Equal (-6, slider.transform.localPosition.x, 3);
 		Assert.Equal (1, gm.skins);
 		Drag (0, 0);
 		Assert.False (buy.gameObject.activeSelf || slider.gameObject.activeSelf);

@@ -255,10 +255,10 @@ namespace UnityEngine
 			GameObject over = null;
 			if (cam && Physics.Raycast (cam.ScreenPointToRay (Input.mousePosition), out RaycastHit hit, Mathf.Infinity, ~(1 << 2)))
 				over = hit.collider.gameObject;
-			if (over) SendTo (over, "OnMouseOver", null, true);
 			if (Input.GetMouseButtonDown (0) && over) { pressed = over; SendTo (over, "OnMouseDown", null, true); }
 			else if (Input.GetMouseButton (0) && pressed) SendTo (pressed, "OnMouseDrag", null, true);
 			if (Input.GetMouseButtonUp (0) && pressed) { SendTo (pressed, "OnMouseUp", null, true); pressed = null; }
+			if (over) SendTo (over, "OnMouseOver", null, true);
 		}
 
 		static void EndOfFrame ()
