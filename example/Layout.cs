@@ -175,7 +175,11 @@ public static class Layout
 
 		// what the managers look up by tag or name in every menu
 		Common (null);
-		Add<LevelSelectScript> ("LevelSelectWheel");
+		Transform wheel = Add<LevelSelectScript> ("LevelSelectWheel").transform;
+		ClickedOn shop = Add<ClickedOn> ("Shop", wheel); // the wheel's shop face
+		shop.button = Obj ("ShopItems", wheel, active: false);
+		shop.back = Obj ("ShopBack", wheel, active: false);
+		shop.shopDrop = Add<Animator> ("ShopDrop", wheel);
 		Add<BoxCollider> ("CubeGlass");
 		foreach (string n in new[] { "LevelSelect", "3DMaze", "Title" }) Add<Animator> (n);
 		Obj ("MenuButtons");

@@ -29,19 +29,25 @@ public class ClickedOn : MonoBehaviour
 		{
 			if(Input.GetMouseButtonUp(0))
 			{
-				button.SetActive(true);
-				GetComponentInParent<LevelSelectScript>().enabled = false;
-				shopDrop.SetBool("Drop", true);
-				if(back != null)
-				{
-					back.SetActive(true);
-				}
+				OpenShop();
 			}
 		}
 
 		if(Input.GetMouseButtonUp(0) && anim != null)
 		{
 			Invoke("Sink", 0.1f);
+		}
+	}
+
+	// The shop face's tap; GameManager also calls it when a level's "shop" returns to the menu.
+	public void OpenShop()
+	{
+		button.SetActive(true);
+		GetComponentInParent<LevelSelectScript>().enabled = false;
+		shopDrop.SetBool("Drop", true);
+		if(back != null)
+		{
+			back.SetActive(true);
 		}
 	}
 

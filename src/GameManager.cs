@@ -213,6 +213,13 @@ public class GameManager : MonoBehaviour {
 			levelSelect = false;
 		}
 
+		//if shop true, open the menu's shop as its face does on a tap
+		if (shop)
+		{
+			Invoke ("Shop", 0.5f);
+			shop = false;
+		}
+
 		// Delayed slightly so scene objects exist before they are searched for by tag.
 		Invoke ("FindGameObjects", 0.02f); //quick, yet required refresh
 	
@@ -896,6 +903,19 @@ public class GameManager : MonoBehaviour {
 
 		// Activating pause is what starts the player movement pause.
 		pause.SetActive (true); //start "pause" coroutine for move method
+	}
+
+
+	void Shop ()
+	{
+		//the shop face is the wheel's ClickedOn with a button
+		foreach (ClickedOn face in GameObject.Find ("LevelSelectWheel").GetComponentsInChildren<ClickedOn> ())
+		{
+			if (face.button != null)
+			{
+				face.OpenShop ();
+			}
+		}
 	}
 
 

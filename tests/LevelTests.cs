@@ -217,7 +217,12 @@ public class LevelTests : GameTest
 		Assert.True (!old && Lv.Now == "Level1");
 		Engine.Run (0.5f);
 		Drag (100, -100);
-		Assert.True (G.shop && Lv.Now == "Menu");
+		Engine.Run (0.5f);
+		ClickedOn shop = GameObject.Find ("Shop").GetComponent<ClickedOn> ();
+		Assert.True (Lv.Now == "Menu" && !G.shop);
+		Assert.True (shop.button.activeSelf && shop.back.activeSelf && shop.shopDrop.GetBool ("Drop"));
+		Assert.False (shop.GetComponentInParent<LevelSelectScript> ().enabled);
+		Assert.Empty (Engine.errors);
 	}
 
 
