@@ -60,6 +60,7 @@ public class AchievementManager : MonoBehaviour
                 if(incremental)
                 {
                     currentIncrement += i;
+                    SaveData();
                     // Counts up both locally and on the server. Crossing incrementGoal, as with 4
                     // + 2 against 5, unlocks it.
                     PlayGamesPlatform.Instance.IncrementAchievement(googlePlayID, i, (bool success) =>
@@ -101,6 +102,7 @@ public class AchievementManager : MonoBehaviour
                 if(incremental)
                 {
                     currentIncrement += 1;
+                    SaveData();
                     PlayGamesPlatform.Instance.IncrementAchievement(googlePlayID, 1, (bool success) =>
                         {
                         });
@@ -148,11 +150,13 @@ public class AchievementManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Resets the pod to the locked text and sprite, then applies a stored unlock flag of 1.
+        /// Resets the pod to the locked text and sprite, reads back the stored progress, then applies
+        /// a stored unlock flag of 1.
         /// </summary>
         public void LoadAchievement()
         {
             MonoBehaviour.print("Loading " + name);
+            currentIncrement = ZPlayerPrefs.GetInt(name + "Progress");
             pod.aImg.sprite = locked;
             pod.aName.text = name;
             if(hideDescription)
@@ -165,6 +169,7 @@ public class AchievementManager : MonoBehaviour
                 achieved = true;
                 pod.aImg.sprite = unlocked;
                 pod.backImg.color = Color.white;
+                pod.aDesc.text = description;
                 Debug.Log("Achievement already achieved; " + name + ". Setting bool to true.");
             }
         }

@@ -43,7 +43,7 @@ public class BackgroundScale : MonoBehaviour {
         }
 
         newZ = Mathf.Clamp(newZ, -0.2f, 0.2f);
-        Vector3 euler = new Vector3(transform.localEulerAngles.x, newZ, transform.localEulerAngles.z);
+        Vector3 euler = new Vector3(0, newZ, 0);
 
         transform.Rotate(euler);
         oldZ = worldRot.z;

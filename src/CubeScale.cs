@@ -127,6 +127,7 @@ public class CubeScale : MonoBehaviour
 				return;
 			}
 		}
+		pressed = false;
 		if(transform.localScale != Vector3.one * 3 && whichObject != "background")
 		{
 			transform.localScale = Vector3.one * 3;

@@ -283,8 +283,8 @@ public class GameManager : MonoBehaviour {
 			AudioClip oldClip = currentClip;
 			int j = 0;
 			// Retries until a different clip is drawn; with fewer than three clips the pool has
-			// one entry and this never ends.
-			while (oldClip == currentClip)
+			// one entry, so that song repeats.
+			while (oldClip == currentClip && audioClips.Length > 2)
 			{
 				//range excludes menu (0), which will always be open
 				j = Random.Range(1,audioClips.Length); 
@@ -292,7 +292,8 @@ public class GameManager : MonoBehaviour {
 			}
 
 			// Each song schedules its own successor, so ChangeMusic keeps the playlist running
-			// until cancelled on the menu.
+			// until cancelled on the menu; a pending change is replaced.
+			CancelInvoke ("ChangeMusic");
 			Invoke ("ChangeMusic", currentClip.length - 2); //2 = overlap between changes
 			StartCoroutine ("FadeOutMusic");
 		}

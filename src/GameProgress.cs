@@ -204,6 +204,7 @@ public class GameProgress : MonoBehaviour
         }
         else
         {
+            StartCoroutine(ShowError("Error saving game: " + status));
             processing = false;
         }
     }

@@ -119,6 +119,7 @@ public class JoystickScript : MonoBehaviour
         {
             background.color = inactiveColor;
             joystick.color = inactiveColor;
+            ResetJoystick();
         }
     }
 

@@ -104,7 +104,8 @@ public class MoveToMouse : MonoBehaviour {
 			{
 				trailPause = false;
 				// Trail time grows by the paused gap so the trail drawn before the pause stays
-				// visible; ResetTrailInBetween restores the normal length after trailTime seconds.
+				// visible; ResetTrailInBetween restores the normal length after trailTime seconds
+				// unless the trail is paused again by then.
 				trail.time = trailTime+trailInbetween;
 				trailInbetween = 0.0f;
 				StartCoroutine(ResetTrailInBetween(trailTime));
@@ -235,7 +236,8 @@ public class MoveToMouse : MonoBehaviour {
 	IEnumerator ResetTrailInBetween(float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		trail.time = trailTime;
+		if (!trailPause)
+			trail.time = trailTime;
 	}
 	void OnTriggerExit(Collider col)
     {
@@ -349,8 +351,9 @@ public class MoveToMouse : MonoBehaviour {
 		}
 		if (col.tag == "TriggerUp" && cantTrigger == false)
 		{
-			// The TriggerUp checks use a threshold 2 smaller; the +4 in two branches leaves
-			// rotateValue 2 larger than before for later checks.
+			// The TriggerUp checks use a threshold 2 smaller; the +4 in two branches raises it
+			// for the checks after them, and rotateValue is put back once all are done.
+			float oldRotateValue = rotateValue;
 			rotateValue -= 2.0f;
 			if (transform.position.z < temp.z - rotateValue)
 			{
@@ -386,6 +389,7 @@ public class MoveToMouse : MonoBehaviour {
 				rotateValue += 4.0f;
 				forwardDir = Vector3.left;
 			}
+			rotateValue = oldRotateValue;
 		}
 		if (col.tag == "ChangeWorldDown")
 		{

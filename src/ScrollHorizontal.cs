@@ -58,7 +58,7 @@ public class ScrollHorizontal : MonoBehaviour
 	
 		beginPosition = currentPosition;
 		// Drag time counts 80 per second, so only a release within about 0.31 s (25 / 80) starts a
-		// glide.
+		// glide, and a tap with no drag frame starts none.
 		timeTaken += Time.deltaTime * 80;
 	}
 	
@@ -67,7 +67,7 @@ public class ScrollHorizontal : MonoBehaviour
 		currentPosition = Vector3.zero;
 		endPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 	
-		if (timeTaken < 25) {
+		if (timeTaken < 25 && timeTaken > 0.01f) {
 			// A glide speed of 2 units over a timeTaken of 10 gives 0.2 per frame.
 			slideForce = (endPosition.x - startPosition.x) / timeTaken;
 		}

@@ -64,7 +64,7 @@ public class ShopSlider : MonoBehaviour
 			transform.localPosition += new Vector3 (slideForce, 0, 0);
 		} else {
 			if (slideForce != 0) {
-				StartCoroutine (SmoothSnap ());
+				StartCoroutine ("SmoothSnap");
 				slideForce = 0;
 			}
 		}
@@ -116,7 +116,7 @@ public class ShopSlider : MonoBehaviour
 		
 		if (Mathf.Abs (slideForce) < 0.2f) {
 			
-			StartCoroutine (SmoothSnap ());
+			StartCoroutine ("SmoothSnap");
 			slideForce = 0;
 		}
 	
@@ -134,7 +134,7 @@ public class ShopSlider : MonoBehaviour
 			finished = true;
 			Invoke ("Off", 0.75f);
 			blueShade.SetBool ("FadeOut", true);
-			StopCoroutine (SmoothSnap ());
+			StopCoroutine ("SmoothSnap");
 			slideForce = 0;
 			GameManager.instance.skins = GameManager.instance.savedCubeSkin;
 			GameManager.instance.ball = GameManager.instance.savedBallSkin;

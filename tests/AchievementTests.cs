@@ -16,7 +16,7 @@ public class AchievementTests : GameTest
 	static string Buttons () => string.Concat (new[] { Am.signIn, Am.signOut, Am.signOutOn, Am.signOutOff, Am.leaderBoardIn, Am.leaderBoardOut }.Select (g => g.activeSelf ? 1 : 0));
 	const string Coins = "CgkI_pvU0PUHEAIQAg", Money = "CgkI_pvU0PUHEAIQCA";
 
-	[Fact] // job 9: an unlock pops up and marks its pod, the offline viewer counts it, the flag is read back next run
+	[Fact] // job 9: an unlock pops up and marks its pod, the offline viewer counts it, the flag and progress are read back next run
 	public void UnlockPopupViewerAndNextRun ()
 	{
 		Open ();
@@ -31,10 +31,12 @@ public class AchievementTests : GameTest
 		Assert.Equal ("1/10", Am.howManyAchieved.text);
 		Assert.False (GameObject.Find ("LevelSelectWheel").GetComponent<LevelSelectScript> ().enabled);
 		Assert.Empty (Engine.errors);
+		GameManager.instance.AddCoin (60, true);
 		Application.Quit ();
 
 		Engine.Reset (); PlayerPrefs.Use (prefs); Layout.Register (); Open ();
 		Assert.True (Am.ach[7].achieved && !Am.ach[6].achieved);
+		Assert.Equal (60, Am.ach[0].currentIncrement);
 		Assert.Same (Am.ach[7].unlocked, Am.ach[7].pod.aImg.sprite);
 	}
 

@@ -172,8 +172,12 @@ public class LevelTests : GameTest
 	[Fact]
 	public void CubeMazeTurnsAtEdgeWhileBallSlides ()
 	{
-		Transform maze = null;
+		Transform maze = null, piv = null, bg = null;
 		Play (() => {
+			piv = Lv.O ("CamPivot").transform;
+			bg = Lv.O ("Background", parent: Lv.O ("Mid", parent: piv).transform).transform;
+			bg.localRotation = Quaternion.Euler (30, 0, 0);
+			bg.gameObject.AddComponent<BackgroundScale> ();
 			GameObject m = Lv.O ("CubeMaze", tag: "CubeMaze", parent: Lv.O ("Pivot").transform);
 			m.AddComponent<AudioSource> ();
 			CubeMaze cm = m.AddComponent<CubeMaze> ();
@@ -189,6 +193,16 @@ public class LevelTests : GameTest
 		Assert.False (P.cantTrigger);
 		Assert.True (Quaternion.Angle (maze.rotation, Quaternion.Euler (90, 0, 0)) < 1 && maze.parent.rotation == Quaternion.identity);
 		Assert.Equal (Vector3.zero, maze.GetComponent<CubeMaze> ().rotate);
+		// an upward trigger turns the maze back with the smaller threshold, which is then put back
+		Lv.Tagged ("TriggerUp", P.transform.position);
+		Engine.Run (0.1f);
+		Assert.True (P.cantTrigger);
+		Assert.Equal (3.3f, P.rotateValue);
+		// the tilted background turns a little about its own up as the pivot turns, keeping its tilt
+		piv.localEulerAngles = new Vector3 (0, 0, 20);
+		Engine.Run (0.5f);
+		Assert.True (Vector3.Distance (bg.localRotation * Vector3.up, Quaternion.Euler (30, 0, 0) * Vector3.up) < 0.001f);
+		Assert.True (Vector3.Distance (bg.localRotation * Vector3.forward, Quaternion.Euler (30, 0, 0) * Vector3.forward) > 0.002f);
 	}
 
 	[Fact]
@@ -368,5 +382,7 @@ public class LevelTests : GameTest
 		Input.mousePosition = new Vector3 (-50, 0); Engine.Run (1f);
 		d = P.transform.position - a;
 		Assert.True (Vector3.Dot (d, Lv.cam.transform.right) < -0.5f && JoystickScript.Jnormals == new Vector2 (-1, 0));
+		Input.SetMouseButton (false); Engine.Frame ();
+		Assert.Equal (Vector2.zero, JoystickScript.Jnormals);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -96,6 +97,12 @@ public class LookAndSoundTests : GameTest
 		Load ("Menu", 2f);
 		Assert.Same (Layout.clips[0], s.clip);
 		Assert.Equal (0.5, s.volume, 3);
+
+		// with one level song, the next random song is that song again
+		G.audioClips = new[] { Layout.clips[0], song };
+		G.currentClip = song;
+		Assert.True (Task.Run (() => G.SwitchAudio (null)).Wait (2000));
+		Assert.Same (song, G.currentClip);
 		Assert.Empty (Engine.errors);
 	}
 }

@@ -127,6 +127,26 @@ public class MenuTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
+	[Fact] // a quick tap on the horizontal row, with no drag frame, leaves it in place; a flick glides it
+	public void HorizontalRowTapStaysFlickGlides ()
+	{
+		Open ();
+		ScrollHorizontal row = Add<ScrollHorizontal> ("Row");
+		row.transform.localPosition = new Vector3 (0, 0, -5);
+		row.gameObject.AddComponent<BoxCollider> ().size = new Vector3 (100, 1, 1);
+		(row.sensitivity, row.slideLimit) = (1, -100);
+		Engine.Frame ();
+		Input.mousePosition = new Vector3 (360, 640);
+		Input.SetMouseButton (true); Engine.Frame ();
+		Input.mousePosition += new Vector3 (8, 0);
+		Input.SetMouseButton (false); Engine.Run (0.5f);
+		Assert.Equal (new Vector3 (0, 0, -5), row.transform.localPosition);
+		Input.SetMouseButton (true);
+		for (int i = 0; i < 3; i++) { Engine.Frame (); Input.mousePosition -= new Vector3 (64, 0); }
+		Input.SetMouseButton (false); Engine.Run (0.5f);
+		Assert.InRange (row.transform.localPosition.x, -100, -2);
+	}
+
 	[Fact] // levels open by kind and stars, on the list (ClickLevel) and in the preview row (ScalePreviewMaze)
 	public void LevelsLockedByStars ()
 	{
