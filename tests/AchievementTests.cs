@@ -16,7 +16,7 @@ public class AchievementTests : GameTest
 	static string Buttons () => string.Concat (new[] { Am.signIn, Am.signOut, Am.signOutOn, Am.signOutOff, Am.leaderBoardIn, Am.leaderBoardOut }.Select (g => g.activeSelf ? 1 : 0));
 	const string Coins = "CgkI_pvU0PUHEAIQAg", Money = "CgkI_pvU0PUHEAIQCA";
 
-	[Fact] // job 9: an unlock pops up and marks its pod, the offline viewer counts it, the flag and progress are read back next run
+	[Fact] // an unlock pops up and marks its pod, the offline viewer counts it, the flag and progress are read back next run
 	public void UnlockPopupViewerAndNextRun ()
 	{
 		Open ();
@@ -76,7 +76,7 @@ public class AchievementTests : GameTest
 		Assert.Equal (new Vector2 (0, 100), Am._popup.anchoredPosition);
 	}
 
-	[Fact] // job 10: sign in/out swaps the buttons and GPGMenu; level time and maze size go to the boards; viewers
+	[Fact] // sign in/out swaps the buttons and GPGMenu; level time and maze size go to the boards; viewers
 	public void PlayGamesSignInBoardsAndViewers ()
 	{
 		Open ();
@@ -113,7 +113,7 @@ public class AchievementTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	[Fact] // job 11: saved to the cloud only when signed in; a chosen save restores flags and time and reloads; quitting saves
+	[Fact] // saved to the cloud only when signed in; a chosen save restores flags and time and reloads; quitting saves
 	public void CloudSaveRestoreAndSaveOnQuit ()
 	{
 		Open ();

@@ -6,7 +6,7 @@ public class LookAndSoundTests : GameTest
 {
 	static GameManager G => GameManager.instance;
 
-	// job 2: the chosen skin, ball and background are put on, hue shifts and scrolling follow them
+	// the chosen skin, ball and background are put on, hue shifts and scrolling follow them
 	[Fact]
 	public void SkinsBallAndBackgroundShown ()
 	{
@@ -58,7 +58,7 @@ public class LookAndSoundTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	// job 3: menu track, a random level song with the next one scheduled, fades, SwitchAudio(clip)
+	// menu track, a random level song with the next one scheduled, fades, SwitchAudio(clip)
 	[Fact]
 	public void MusicFollowsScenesAndSwitches ()
 	{

@@ -72,7 +72,7 @@ public class MenuTests : GameTest
 		Engine.Frame ();
 	}
 
-	[Fact] // job 12: a tap on an open level shows its preview (title, record, stars, submit); Start fades into its scene
+	[Fact] // a tap on an open level shows its preview (title, record, stars, submit); Start fades into its scene
 	public void TapLevelPreviewThenStartLoadsIt ()
 	{
 		Menu ();

@@ -42,7 +42,7 @@ public class StartTests : GameTest
 
 	static int Managers () => Array.FindAll (GameObject.FindGameObjectsWithTag ("Untagged"), g => g.name == "GameManager").Length;
 
-	// job 1: one GameManager across loads; DeleteSave wipes the prefs and starts again from LoadMenu
+	// one GameManager across loads; DeleteSave wipes the prefs and starts again from LoadMenu
 	[Fact]
 	public void OneGameManagerAcrossLoadsAndDeleteSaveStartsOver ()
 	{
@@ -66,7 +66,7 @@ public class StartTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	// job 19: Maze50, accelerometer toggle, OpenUrl, and the saved joystick and sound flags used in play
+	// Maze50, accelerometer toggle, OpenUrl, and the saved joystick and sound flags used in play
 	[Fact]
 	public void SettingsLinksAndSavedJoystickAndSoundFlags ()
 	{
@@ -152,7 +152,7 @@ public class StartTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	// join (a): the surviving AchievementManager activates Play Games, so sign in/out work
+	// the surviving AchievementManager activates Play Games, so sign in/out work
 	[Fact]
 	public void PlayGamesActiveSoSignOutWorks ()
 	{
@@ -166,7 +166,7 @@ public class StartTests : GameTest
 		Assert.Empty (Engine.errors);
 	}
 
-	// join (c): a duplicate GameManager on a Menu reload leaves the playing-time origin alone
+	// a duplicate GameManager on a Menu reload leaves the playing-time origin alone
 	[Fact]
 	public void PlayingTimeKeepsGrowingAcrossMenuReload ()
 	{
@@ -177,7 +177,7 @@ public class StartTests : GameTest
 		Assert.True (GameManager.TotalPlayingTime.TotalMilliseconds >= 300);
 	}
 
-	// join (b): FinalTunnel cancels the scheduled song change and plays the tower, then the final music
+	// FinalTunnel cancels the scheduled song change and plays the tower, then the final music
 	[Fact]
 	public void FinalTunnelKeepsTowerMusic ()
 	{
