@@ -25,7 +25,6 @@ public class GameManager : MonoBehaviour {
 	}
 
 
-	//FIRSTPASS
 	//UI And Sound
 	//------------------
 	[Header ("UI and Sound")]
@@ -52,7 +51,6 @@ public class GameManager : MonoBehaviour {
 	public bool joystick;
 	//------------------
 
-	//SECONDPASS
 	//Current Game
 	//------------------
 	[Header ("Current Game")]
@@ -102,7 +100,6 @@ public class GameManager : MonoBehaviour {
 	public int playerFOV;
 	//------------------
 
-	//THIRDPASS
 	//Skins
 	//------------------
 	[Range (0, 9)]
