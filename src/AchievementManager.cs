@@ -394,7 +394,7 @@ public class AchievementManager : MonoBehaviour
             {
                 // Random maze (levelNum 0): size 21 reports (long)(10.5 + 0.5) = 11, and this
                 // board always opens.
-                Social.ReportScore((long)((float)(GameManager.instance.randomMazeSize * .5f + .5f)), "YOUR_LEADERBOARD_ID", (bool success) => { });
+                Social.ReportScore((long)(GameManager.instance.randomMazeSize * .5f + .5f), "YOUR_LEADERBOARD_ID", (bool success) => { });
                 PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
             }
             else

@@ -78,7 +78,7 @@ public class CubeScale : MonoBehaviour
 			cost.SetActive(false);
 			if(paidFor)
 			{
-				GameObject glassParticles = Instantiate(glassBreak, transform.position, transform.rotation) as GameObject;
+				GameObject glassParticles = Instantiate(glassBreak, transform.position, transform.rotation);
 				Destroy(glassParticles, 2);
 				paidFor = false;
 			}

@@ -81,7 +81,7 @@ public class CubeStar : MonoBehaviour {
             {
                 // lastTime is stored in fifths of a second, while defaultTimes is in seconds, e.g.
                 // lastTime 150 is 30.0s, so it passes a 31s target.
-                if ((float)GameManager.instance.lastTime / 5f <
+                if (GameManager.instance.lastTime / 5f <
                     GameManager.instance.defaultTimes[level - 1])
                 {
                     GameManager.instance.completedTimes[level - 1] = true;
@@ -102,8 +102,8 @@ public class CubeStar : MonoBehaviour {
                     levelCompleted.SetActive(false);
                     times.SetActive(true);
                     times.GetComponent<Animator>().enabled = true;
-                    bestTime.text = "Record Time: " + ((float)GameManager.instance.bestTimes[level - 1] / 5f).ToString("F1") + "s";
-                    currentTime.text = "Current Time: " + ((float)GameManager.instance.lastTime / 5f).ToString("F1") + "s";
+                    bestTime.text = "Record Time: " + (GameManager.instance.bestTimes[level - 1] / 5f).ToString("F1") + "s";
+                    currentTime.text = "Current Time: " + (GameManager.instance.lastTime / 5f).ToString("F1") + "s";
                 }
                 else
                 {
@@ -111,7 +111,7 @@ public class CubeStar : MonoBehaviour {
                     levelCompleted.SetActive(false);
                     times.SetActive(true);
                     bestTime.text = "Target Time: " + GameManager.instance.defaultTimes[level - 1].ToString("F1") + "s";
-                    currentTime.text = "Current Time: " + ((float)GameManager.instance.lastTime / 5f).ToString("F1") + "s";
+                    currentTime.text = "Current Time: " + (GameManager.instance.lastTime / 5f).ToString("F1") + "s";
                 }
 				
             }
@@ -217,7 +217,7 @@ public class CubeStar : MonoBehaviour {
 	/// </summary>
 	public void Unlock (bool free) 
 	{
-		GameObject prefab = Instantiate(UnlockedPrefab, transform.position, transform.rotation) as GameObject;
+		GameObject prefab = Instantiate(UnlockedPrefab, transform.position, transform.rotation);
 		prefab.transform.parent = animLeft.transform;
 		// Reset after parenting so the prefab sits at the animLeft origin at unit scale regardless
 		// of the parent's transform.

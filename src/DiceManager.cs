@@ -65,7 +65,7 @@ public class DiceManager : MonoBehaviour {
 		buttonParent.SetActive(false);
 		shopLight.SetActive(false);
 		transparentBlack.SetActive(true);
-		newUnlock = (GameObject)Instantiate(UnlockedPrefab,new Vector3(0,1f,-18f),Quaternion.identity);
+		newUnlock = Instantiate(UnlockedPrefab,new Vector3(0,1f,-18f),Quaternion.identity);
 		newUnlock.transform.rotation = Quaternion.Euler(0,90,125);
 		newUnlock.SetActive(true);
 		GameManager.instance.rolls--;

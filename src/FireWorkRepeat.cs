@@ -32,9 +32,9 @@ public class FireWorkRepeat : MonoBehaviour {
 		{
 			GetComponent<AudioSource>().playOnAwake = true;
 		}
-		GameObject go = (GameObject)Instantiate(gameObject,transform.position,transform.rotation);
+		GameObject go = Instantiate(gameObject,transform.position,transform.rotation);
 		Destroy(go,4f);
-		Invoke("Fire",(float)Random.Range(2,4));
+		Invoke("Fire",Random.Range(2,4));
 		
 	}
 	

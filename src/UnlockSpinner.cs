@@ -50,7 +50,7 @@ public class UnlockSpinner : MonoBehaviour {
                     {
                         // All categories use the same cube prefab. Only the material and skinValue
                         // differ, and skinValue keeps the unlock array index.
-                        GameObject obj = (GameObject)Instantiate(cube, Vector3.zero, transform.rotation);
+                        GameObject obj = Instantiate(cube, Vector3.zero, transform.rotation);
                         obj.transform.parent = gameObject.transform;
 
                         obj.transform.localPosition += newPos;
@@ -63,7 +63,7 @@ public class UnlockSpinner : MonoBehaviour {
                 } else if (whichObject == "Ball"){
                         if (GameManager.instance.ballUnlock[i] != true)
                     {
-                        GameObject obj = (GameObject)Instantiate(cube, Vector3.zero, transform.rotation);
+                        GameObject obj = Instantiate(cube, Vector3.zero, transform.rotation);
                         obj.transform.parent = gameObject.transform;
 
                         obj.transform.localPosition += newPos;
@@ -84,7 +84,7 @@ public class UnlockSpinner : MonoBehaviour {
                 } else if (whichObject == "Background") {
                         if (GameManager.instance.backgroundUnlock[i] != true)
                         {
-                            GameObject obj = (GameObject)Instantiate(cube, Vector3.zero, transform.rotation);
+                            GameObject obj = Instantiate(cube, Vector3.zero, transform.rotation);
                             obj.transform.parent = gameObject.transform;
 
                             obj.transform.localPosition += newPos;
@@ -98,13 +98,13 @@ public class UnlockSpinner : MonoBehaviour {
                 } else if (whichObject == "Coins") {
                     // Prize odds: plain coin 70%, coin stack 21% (0.3 × 0.7), chest 9%.
                     if (Random.value <= 0.7f) {
-                        newCoin = (GameObject)Instantiate(cube, Vector3.zero, transform.rotation);
+                        newCoin = Instantiate(cube, Vector3.zero, transform.rotation);
                     } else {
                         if (Random.value <= 0.7f)
                         {
-                            newCoin = (GameObject)Instantiate(coinStack, Vector3.zero, transform.rotation);
+                            newCoin = Instantiate(coinStack, Vector3.zero, transform.rotation);
                         } else {
-                            newCoin = (GameObject)Instantiate(chest, Vector3.zero, transform.rotation);
+                            newCoin = Instantiate(chest, Vector3.zero, transform.rotation);
                         }
                     }
                     newCoin.transform.parent = gameObject.transform;
