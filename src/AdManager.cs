@@ -23,10 +23,7 @@ public class AdManager : MonoBehaviour {
             DontDestroyOnLoad(gameObject);
         }
 
-        string id;
-        id = adMobVideoId;
-
-        interstitial = new InterstitialAd(id);
+        interstitial = new InterstitialAd(adMobVideoId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
 

@@ -64,9 +64,7 @@ public class BackButton : MonoBehaviour {
 
     public void GUI()
     {
-        GameObject go = GameManager.instance.menu;
-
-        if (!go.activeSelf)
+        if (!GameManager.instance.menu.activeSelf)
         {
             GameManager.instance.menu.SetActive(true);
         }

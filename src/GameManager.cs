@@ -247,10 +247,8 @@ public class GameManager : MonoBehaviour {
 			// song keeps playing.
 			if (currentClip == audioClips[0])
 			{
-				int rand = 0;
 				//range excludes menu (0), which will always be open
-				rand = Random.Range(1,audioClips.Length); 
-				currentClip = audioClips[rand];
+				currentClip = audioClips[Random.Range(1,audioClips.Length)];
 				//schedule to play song at the end of current song list
 				if (instance.musicOn)
 				{
@@ -278,14 +276,12 @@ public class GameManager : MonoBehaviour {
 			//Loop to prevent same clips from
 			//playing in the same order in a row
 			AudioClip oldClip = currentClip;
-			int j = 0;
 			// Retries until a different clip is drawn; with fewer than three clips the pool has
 			// one entry, so that song repeats.
 			while (oldClip == currentClip && audioClips.Length > 2)
 			{
 				//range excludes menu (0), which will always be open
-				j = Random.Range(1,audioClips.Length); 
-				currentClip = audioClips[j];
+				currentClip = audioClips[Random.Range(1,audioClips.Length)];
 			}
 
 			// Each song schedules its own successor, so ChangeMusic keeps the playlist running
@@ -945,27 +941,23 @@ public class GameManager : MonoBehaviour {
 	public void IAPUnlockAll ()
 	{
 		//skins
-		int size = 0;
 		// Sizes are read from instance while this object's arrays are written, so it must be
 		// called on the singleton.
-		size = instance.skinUnlock.Length;
-		for (int i = 0; i < size; i++)
+		for (int i = 0; i < instance.skinUnlock.Length; i++)
 		{
 			skinUnlock[i] = true;
 		}
 		allSkinsUnlocked = true;
 
 		//balls
-		size = instance.ballUnlock.Length;
-		for(int i = 0; i < size; i++)
+		for(int i = 0; i < instance.ballUnlock.Length; i++)
 		{
 			ballUnlock[i] = true;
 		}
 		allBallsUnlocked = true;
 
 		//backgrounds
-		size = instance.backgroundUnlock.Length;
-		for (int i = 0; i < size; i++)
+		for (int i = 0; i < instance.backgroundUnlock.Length; i++)
 		{
 			backgroundUnlock[i] = true;
 		}

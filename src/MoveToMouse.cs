@@ -313,9 +313,7 @@ public class MoveToMouse : MonoBehaviour {
 		}
 		if (col.tag == "Switch")
 		{
-			GameObject maze;
-			maze = GameObject.FindGameObjectWithTag("mazegenerator");
-			maze.GetComponent<mazegen>().CreateExit();
+			GameObject.FindGameObjectWithTag("mazegenerator").GetComponent<mazegen>().CreateExit();
 			Destroy(col.gameObject);
 		}
 		if (col.tag == "DiceRoll")
@@ -514,9 +512,7 @@ public class MoveToMouse : MonoBehaviour {
 		}
 		if (winner == true)
 		{
-			GameObject generator;
-			generator = GameObject.FindGameObjectWithTag("mazegenerator");
-			Destroy(generator);
+			Destroy(GameObject.FindGameObjectWithTag("mazegenerator"));
 			StartCoroutine(CreateMaze());
 			// Grows the prefab so the maze built by CreateMaze is larger; CreateMaze then shrinks
 			// the prefab back and raises upScale by 2, so each level grows 2 more than the last.
