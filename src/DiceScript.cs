@@ -101,9 +101,9 @@ public class DiceScript : MonoBehaviour {
                 break;
             }
 
-            string face = faceValues[Random.Range(0, faceValues.Count)];
+            string kind = faceValues[Random.Range(0, faceValues.Count)];
 
-            if (face == "Background")
+            if (kind == "Background")
             {
                 if (backgroundNum > 0)
                 {
@@ -118,7 +118,7 @@ public class DiceScript : MonoBehaviour {
                 }
             }
 
-            if (face == "Cube")
+            if (kind == "Cube")
             {
                 if (cubeNum > 0)
                 {
@@ -133,7 +133,7 @@ public class DiceScript : MonoBehaviour {
                 }
             }    
 
-            if (face == "Ball")
+            if (kind == "Ball")
             {
                 if (ballNum > 0)
                 {
@@ -230,18 +230,18 @@ public class DiceScript : MonoBehaviour {
 		// largest projection wins, and its sign picks one of the opposite pair.
 		Vector3 dir = cam.transform.up - cam.transform.forward;
 
-        float skewUp = Vector3.Dot(transform.right, dir);
-        float skewRight = Vector3.Dot(transform.up, dir);
+        float skewRight = Vector3.Dot(transform.right, dir);
+        float skewUp = Vector3.Dot(transform.up, dir);
 		float skewForward = Vector3.Dot(transform.forward, dir);
-		float skewUpAbs = Mathf.Abs(skewUp);
 		float skewRightAbs = Mathf.Abs(skewRight);
+		float skewUpAbs = Mathf.Abs(skewUp);
 		float skewForwardAbs = Mathf.Abs(skewForward);
 
-		if(skewUpAbs > skewRightAbs)
+		if(skewRightAbs > skewUpAbs)
 		{
-			if(skewUpAbs > skewForwardAbs)
+			if(skewRightAbs > skewForwardAbs)
 			{	
-				if(skewUp > 0.0f)
+				if(skewRight > 0.0f)
 					return 1;
 				else
 					return 6;
@@ -256,9 +256,9 @@ public class DiceScript : MonoBehaviour {
 		}
 		else
 		{
-			if(skewRightAbs > skewForwardAbs)
+			if(skewUpAbs > skewForwardAbs)
 			{
-				if(skewRight > 0.0f)
+				if(skewUp > 0.0f)
 					return 3;
 				else
 					return 4;

@@ -42,7 +42,7 @@ public class MoveToMouse : MonoBehaviour {
 	TrailRenderer trail;
 	public Image fade;
 	bool fadIn;
-	Vector3 temp = new Vector3(0.0f, 3.9f, 0.0f);
+	Vector3 mazeCentre = new Vector3(0.0f, 3.9f, 0.0f);
 	GameObject cubeMaze;
 	public bool cantTrigger;
 	CubeMaze mazeRot;
@@ -254,11 +254,11 @@ public class MoveToMouse : MonoBehaviour {
 			camSnap.GetComponent<BoxCollider>().enabled = false;
 			
 		}
-		// Leaving a trigger past rotateValue from the maze centre (temp) tips the cube 90 degrees
+		// Leaving a trigger past rotateValue from mazeCentre tips the cube 90 degrees
 		// toward that side; cantTrigger blocks further rotations until it is cleared elsewhere.
 		if (col.tag == "Trigger" && cantTrigger == false)
 		{
-			if (transform.position.z < temp.z - rotateValue)
+			if (transform.position.z < mazeCentre.z - rotateValue)
 			{
 				mazeRot.rotate = new Vector3(mazeRot.rotate.x + 90.0f, 0.0f, 0.0f);
 				mazeRot.StartCoroutine("LerpRotate");
@@ -266,7 +266,7 @@ public class MoveToMouse : MonoBehaviour {
 				cantTrigger = true;
 				forwardDir = Vector3.back;
 			}
-			if (transform.position.z > temp.z + rotateValue)
+			if (transform.position.z > mazeCentre.z + rotateValue)
 			{
 				mazeRot.rotate = new Vector3(mazeRot.rotate.x - 90.0f, 0.0f, 0.0f);
 				mazeRot.PlayAudio();
@@ -274,7 +274,7 @@ public class MoveToMouse : MonoBehaviour {
 				cantTrigger = true;
 				forwardDir = Vector3.forward;
 			}
-			if (transform.position.x < temp.x - rotateValue)
+			if (transform.position.x < mazeCentre.x - rotateValue)
 			{
 				mazeRot.rotate = new Vector3(0.0f, 0.0f, mazeRot.rotate.z - 90.0f);
 				mazeRot.PlayAudio();
@@ -282,7 +282,7 @@ public class MoveToMouse : MonoBehaviour {
 				cantTrigger = true;
 				forwardDir = Vector3.left;
 			}
-			if (transform.position.x > temp.x + rotateValue)
+			if (transform.position.x > mazeCentre.x + rotateValue)
 			{
 				mazeRot.rotate = new Vector3(0.0f, 0.0f, mazeRot.rotate.z + 90.0f);
 				mazeRot.PlayAudio();
@@ -353,7 +353,7 @@ public class MoveToMouse : MonoBehaviour {
 			// for the checks after them, and rotateValue is put back once all are done.
 			float oldRotateValue = rotateValue;
 			rotateValue -= 2.0f;
-			if (transform.position.z < temp.z - rotateValue)
+			if (transform.position.z < mazeCentre.z - rotateValue)
 			{
 				mazeRot.rotate = new Vector3(mazeRot.rotate.x + 90.0f, 0.0f, 0.0f);
 				mazeRot.PlayAudio();
@@ -361,7 +361,7 @@ public class MoveToMouse : MonoBehaviour {
 				cantTrigger = true;
 				forwardDir = Vector3.forward;
 			}
-			if (transform.position.z > temp.z + rotateValue)
+			if (transform.position.z > mazeCentre.z + rotateValue)
 			{
 				mazeRot.rotate = new Vector3(mazeRot.rotate.x - 90.0f, 0.0f, 0.0f);
 				mazeRot.PlayAudio();
@@ -370,7 +370,7 @@ public class MoveToMouse : MonoBehaviour {
 				rotateValue += 4.0f;
 				forwardDir = Vector3.back;
 			}
-			if (transform.position.x < temp.x - rotateValue)
+			if (transform.position.x < mazeCentre.x - rotateValue)
 			{
 				mazeRot.rotate = new Vector3(0.0f, 0.0f, mazeRot.rotate.z - 90.0f);
 				mazeRot.PlayAudio();
@@ -378,7 +378,7 @@ public class MoveToMouse : MonoBehaviour {
 				cantTrigger = true;
 				forwardDir = Vector3.right;
 			}
-			if (transform.position.x > temp.x + rotateValue)
+			if (transform.position.x > mazeCentre.x + rotateValue)
 			{
 				mazeRot.rotate = new Vector3(0.0f, 0.0f, mazeRot.rotate.z + 90.0f);
 				mazeRot.PlayAudio();
